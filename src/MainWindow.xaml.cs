@@ -28,6 +28,10 @@ using static Plugin.Bluetooth.BluetoothDevice;
 using FT260LibCSharp;
 using MdiLibCSharp;
 using System.Diagnostics.Eventing.Reader;
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Input;
 
 namespace _817_WPF
 {
@@ -422,6 +426,527 @@ namespace _817_WPF
             ButtonOk.Click += ButtonOk_Click;
             ButtonPfeilRechts.Click += ButtonPfeilRechts_Click;
             ButtonPfeilLinks.Click += ButtonPfeilLinks_Click;
+        }
+
+        // Messlogik, Board und Zustand des Fensters
+        private readonly Messung Messung = new Messung();
+        private readonly HW_Lib HW_Lib = new HW_Lib();
+        private readonly DispatcherTimer Timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+        private readonly Random Zufall = new Random();
+        private int Ticks, TestCnt, BattGemeldet = 100;
+        private bool DmLog, LogMw, LogHelligkeit, Demo, SchnelltastenEinfach, LangGedrückt;
+        private DateTime Gedrückt;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            Title = "Höhenmessgerät";
+            Width = 1020;
+            SizeToContent = SizeToContent.Height;
+            Platziere(CanvasTitelleiste, 40, LblDate, LblTime, LabelUnit, LblHeat, LblKorr, LblMwXCnt, LblMwZCnt, LblTickCall,
+                RectBattRed, RectBatt, LblDemo, LblTestCnt, LblNoMax, LblAblStep, LblBattProz);
+            Platziere(CanvasMeasure, 130, LblInValOben, LblInValUnten, MainFrame);
+            Platziere(CanvasUpperMenüleiste, 40, ButtonNullpunktLetzterMesswert, "Nullpunkt letzter Messwert",
+                ButtonSymmetrieberechnung, "Symmetrie", ButtonDistanzberechnung, "Distanz", ButtonAutoKette);
+            Platziere(CanvasWerkzeug, 70, LedLifeFeed_Copy, ButtonDoppeltasterOben, ButtonDoppeltasterUnten, Button2D,
+                ButtonKonusWinkelmessung, "Konuswinkel", ButtonDemoAblauf, "Demo", ButtonWelleVonObenVonUnten,
+                ButtonBohrungUntenOben, ButtonAutoDistanz);
+            Platziere(CanvasLowerMenüleiste, 70, ButtonBohrungMittePositionsanzeige, "Nullpunkt Bohrungsmitte",
+                ButtonBohrung, "Bohrung", ButtonWelle, "Welle", ButtonAntastungUnten, "Antastung unten",
+                ButtonAntastungOben, "Antastung oben", ButtonNut, "Nut", ButtonSteg, "Steg", ButtonMinMaxFunkt, "Min/Max",
+                ButtonRechtwinkligkeit, "Rechtwinkligkeit", ButtonProg, "Programm", ButtonSaveTXT, "Text speichern",
+                ButtonSavePDF, "PDF speichern", ButtonWelleVonUnten, "Welle von unten", ButtonBohrungOben, "Bohrung oben",
+                ButtonWelleVonOben, "Welle von oben", ButtonBohrungUnten, "Bohrung unten");
+            Platziere(CanvasRechts, 40, ButtonMenü, "Menü", ButtonHelp, "Hilfe", ButtonNullpunkte,
+                ButtonTasterkalibrierung, "Tasterkalibrierung", ButtonDatenübertragung, "Daten senden", LedLifeFeed,
+                ButtonAbbruch, "Abbruch", ButtonOk, "Ok");
+            Platziere(CanvasPfeilButtons, 40, ButtonPfeilLinks, "Zurück", ButtonPfeilRechts, "Weiter");
+            Platziere(CanvasEingabe, 40, TextBoxEingabe);
+            Platziere(CanvasDiag, 330, ListBoxComPorts, ButtonComPortDMOpen, "Port öffnen", CbxSendCommand,
+                ButtonSendCommand, "Senden", LblComPortBreakCall, TextBoxTestDM, ButtonAddVal, "Testwert antasten",
+                ButtonSaveText, "Log speichern", ButtonClear, "Log leeren", TextBoxDmLog, TextBoxSendPar,
+                TextBoxSendHorzSystem, CBxDoDmLog, "Befehle loggen", CbxDoLogMw, "Messwerte loggen", BtnTest1, "Test 1",
+                BtnShutDown2, "Herunterfahren", ButtonClearLog, "Start-Log leeren", BtnReset, "Reset",
+                BtnBootloader, "Bootloader", LblReadedHelligkeit, LblLcdHelligkeit, LblReadedHelligkeitRoh,
+                CbxDoLogBrightness, "Helligkeit loggen", TextBoxStarLog, BtnBeep, "Beep", BtnDemo, "Demo",
+                BtnBeeperCtrlOn, "Beeper ein", BtnBeeperCtrlOff, "Beeper aus", BtnTest, "Batterietest", LblBattInfo,
+                LblReferenziert, BtnAusschalter, "Ausschalten");
+            Platziere(CanvasTexte, 0, LblMsgMesswertLöschen, "Messwert löschen?",
+                LblMsgMesswerteLöschen, "Ausgewählte Messwerte löschen?", LblMsgAlleMesswerteLöschen, "Alle Messwerte löschen?",
+                LblMsgHerunterfahren, "Gerät herunterfahren?", LblMsgBattLow, "Akku schwach: bitte das Netzteil anschließen.",
+                LblMsgBattLowShutDown, "Akku leer: das Programm wird beendet.", LblMsgErrorPrinting, "Die Datei konnte nicht geschrieben werden.",
+                LblTxtMesswerte, "Messwerte", LblMsgAlleMesswerteSenden, "Alle Messwerte senden?",
+                LblMsgProgAusMesswerten, "Programm aus den Messwerten erstellen?", LblMsgMwListeVoll, "Die Messwertliste ist voll.",
+                LblMsgKeinSpeichern, "Keine Messwerte vorhanden.", LblMsgZuVieleProgSchritte, "Zu viele Programmschritte (höchstens 20).");
+            LblInValOben.FontSize = LblInValUnten.FontSize = 28;
+            MainFrame.Width = 500;
+            MainFrame.Height = 120;
+            MainFrame.NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden;
+            TextBoxDmLog.Width = TextBoxStarLog.Width = 300;
+            TextBoxDmLog.Height = TextBoxStarLog.Height = 100;
+            TextBoxDmLog.VerticalScrollBarVisibility = TextBoxStarLog.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            RectBatt.Height = RectBattRed.Height = RectBattRed.Width = LedLifeFeed.Width = LedLifeFeed.Height = 16;
+            RectBatt.Fill = LedLifeFeed.Fill = System.Windows.Media.Brushes.Green;
+            RectBattRed.Fill = System.Windows.Media.Brushes.Red;
+            DataGrid.Height = 250;
+            DataGrid.IsReadOnly = true;
+            CanvasEingabe.Visibility = CanvasDiag.Visibility = Visibility.Collapsed;
+            Content = new StackPanel { Children = { CanvasTitelleiste, CanvasMeasure, CanvasUpperMenüleiste, CanvasWerkzeug,
+                DataGrid, CanvasLowerMenüleiste, CanvasRechts, CanvasPfeilButtons, CanvasEingabe, CanvasDiag } };
+            DataGrid.ItemsSource = Messung.Messwerte;
+            DataGrid.AutoGeneratingColumn += (s, e) =>
+            {
+                if (e.PropertyName == "Wert" || e.PropertyName == "Mitte") ((DataGridBoundColumn)e.Column).Binding.StringFormat = Messung.Format;
+            };
+            HW_Lib.Antastung += z => Dispatcher.Invoke(() => Antastung(z));
+            Beschriftung();
+        }
+
+        /// <summary>Setzt die Elemente nebeneinander in Reihen in die Leinwand; ein Text beschriftet das Element davor.</summary>
+        private static void Platziere(System.Windows.Controls.Canvas canvas, double höhe, params object[] inhalt)
+        {
+            var reihen = new WrapPanel { Width = 1000 };
+            foreach (object o in inhalt)
+            {
+                if (o is string text) ((ContentControl)reihen.Children[reihen.Children.Count - 1]).Content = text;
+                else
+                {
+                    var element = (FrameworkElement)o;
+                    element.Margin = new Thickness(2);
+                    if (element is System.Windows.Controls.Control) element.MinWidth = 80;
+                    reihen.Children.Add(element);
+                }
+            }
+            canvas.Height = höhe;
+            canvas.Children.Add(reihen);
+        }
+
+        private static Visibility Sichtbar(bool sichtbar) => sichtbar ? Visibility.Visible : Visibility.Collapsed;
+
+        /// <summary>Zeigt den Text des Labels; als Frage mit Ja/Nein, true für Ja.</summary>
+        private bool Meldung(System.Windows.Controls.Label text, bool frage = false) =>
+            MessageBox.Show(text.Content.ToString(), Title, frage ? MessageBoxButton.YesNo : MessageBoxButton.OK) == MessageBoxResult.Yes;
+
+        /// <summary>Eine Zahl mit Komma oder Punkt, sonst null.</summary>
+        private static double? Zahl(string text) =>
+            double.TryParse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double zahl) ? zahl : (double?)null;
+
+        private static string EinAus(bool ein) => ein ? " ein" : " aus";
+
+        /// <summary>Die Beschriftungen, die einen Zustand zeigen.</summary>
+        private void Beschriftung()
+        {
+            ButtonDoppeltasterOben.Content = "Doppeltaster oben" + EinAus(Messung.DoppeltasterOben);
+            ButtonDoppeltasterUnten.Content = "Doppeltaster unten" + EinAus(Messung.DoppeltasterUnten);
+            Button2D.Content = "Achse " + Messung.Achse;
+            ButtonAutoDistanz.Content = "Auto-Distanz" + EinAus(Messung.AutoDistanz);
+            ButtonAutoKette.Content = "Auto-Kette" + EinAus(Messung.AutoKette);
+            ButtonNullpunkte.Content = "Nullpunkt W0" + (Messung.AktiverNullpunkt + 1);
+            ButtonBohrungUntenOben.Content = SchnelltastenEinfach ? "Bohrung unten (einfach)" : "Bohrung (doppelt)";
+            ButtonWelleVonObenVonUnten.Content = SchnelltastenEinfach ? "Welle von oben (einfach)" : "Welle (doppelt)";
+            LabelUnit.Content = Messung.Zoll ? "inch" : "mm";
+        }
+
+        // Start und Rahmen
+        private void MainWin_Loaded(object sender, RoutedEventArgs e)
+        {
+            ListBoxComPorts.ItemsSource = System.IO.Ports.SerialPort.GetPortNames();
+            CbxSendCommand.ItemsSource = new[] { "RESET", "BOOT", "BEEP", "BEEPER ON", "BEEPER OFF", "TEST1" };
+            Timer.Tick += Timer_Tick;
+            Timer.Start();
+        }
+
+        private void MainWin_Closing(object sender, System.ComponentModel.CancelEventArgs e) => Timer.Stop();
+
+        private void Timer_Tick(object sender, EventArgs e)
+        {
+            LblDate.Content = DateTime.Now.ToString("d");
+            LblTime.Content = DateTime.Now.ToString("T");
+            LedLifeFeed.Opacity = 1 - LedLifeFeed.Opacity;
+            LblTickCall.Content = ++Ticks;
+            int roh = HW_Lib.Helligkeit;
+            LblReadedHelligkeitRoh.Content = roh;
+            LblReadedHelligkeit.Content = roh * 100 / 1023 + " %";
+            if (LogHelligkeit) TextBoxStarLog.AppendText(LblTime.Content + " Helligkeit " + roh + "\n");
+            if (Demo) HW_Lib.Antasten(10 + Zufall.NextDouble() * 80);
+            Batterie();
+        }
+
+        private void Batterie()
+        {
+            PowerStatus status = SystemInformation.PowerStatus;
+            if (BattTest)
+            {
+                BattValAct = Math.Max(0, BattValAct - BattValMax / 100);
+                LblTestCnt.Content = ++TestCnt;
+            }
+            else BattValAct = (int)(status.BatteryLifePercent * BattValMax);
+            int prozent = BattValAct * 100 / BattValMax;
+            bool keinAkku = status.BatteryChargeStatus.HasFlag(BatteryChargeStatus.NoSystemBattery);
+            LblBattProz.Content = prozent + " %";
+            RectBatt.Width = prozent * 0.4;
+            RectBattRed.Visibility = Sichtbar(prozent <= 10);
+            ImgBattFehlt.Visibility = Sichtbar(keinAkku);
+            ImgLadenGrün.Visibility = Sichtbar(status.PowerLineStatus == System.Windows.Forms.PowerLineStatus.Online);
+            if (prozent > 10 || keinAkku && !BattTest) BattGemeldet = 100;
+            else if (prozent <= 5 && BattGemeldet > 5)
+            {
+                BattGemeldet = 5;
+                Meldung(LblMsgBattLowShutDown);
+                if (!BattTest) Close();
+            }
+            else if (BattGemeldet > 10)
+            {
+                BattGemeldet = 10;
+                Meldung(LblMsgBattLow);
+            }
+        }
+
+        private void BtnTest_Click(object sender, RoutedEventArgs e)
+        {
+            BattTest = !BattTest;
+            if (BattTest) BattValAct = BattValMax;
+        }
+
+        private void LblDate_MouseUp(object sender, MouseButtonEventArgs e) => System.Diagnostics.Process.Start("control", "timedate.cpl");
+
+        private void LblTime_MouseUp(object sender, MouseButtonEventArgs e) => LblDate_MouseUp(sender, e);
+
+        private void ButtonMenü_Click(object sender, RoutedEventArgs e) => CanvasDiag.Visibility = Sichtbar(CanvasDiag.Visibility != Visibility.Visible);
+
+        private void ButtonHelp_Click(object sender, RoutedEventArgs e)
+        {
+            HelpOpenAlt = !HelpOpenAlt;
+            MainFrame.Content = HelpOpenAlt ? System.IO.File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "Hilfe.txt") : null;
+        }
+
+        private void BtnAusschalter_Click(object sender, RoutedEventArgs e)
+        {
+            if (Meldung(LblMsgHerunterfahren, true)) BtnShutDown2_Click(sender, e);
+        }
+
+        private void BtnShutDown2_Click(object sender, RoutedEventArgs e)
+        {
+            System.Diagnostics.Process.Start("shutdown", "/s /t 0");
+            Close();
+        }
+
+        // Servicebildschirm
+        private void Senden(string befehl)
+        {
+            HW_Lib.Senden(befehl);
+            if (DmLog) TextBoxDmLog.AppendText("> " + befehl + "\n");
+        }
+
+        private void ButtonComPortDMOpen_Click(object sender, RoutedEventArgs e)
+        {
+            if (ListBoxComPorts.SelectedItem is string port) HW_Lib.Öffnen(port);
+        }
+
+        private void ButtonSendCommand_Click(object sender, RoutedEventArgs e)
+        {
+            if (CbxSendCommand.Text != "") Senden(TextBoxSendPar.Text == "" ? CbxSendCommand.Text : CbxSendCommand.Text + " " + TextBoxSendPar.Text);
+        }
+
+        private void BtnReset_Click(object sender, RoutedEventArgs e) => Senden("RESET");
+        private void BtnBootloader_Click(object sender, RoutedEventArgs e) => Senden("BOOT");
+        private void BtnBeep_Click(object sender, RoutedEventArgs e) => Senden("BEEP");
+        private void BtnBeeperCtrlOn_Click(object sender, RoutedEventArgs e) => Senden("BEEPER ON");
+        private void BtnBeeperCtrlOff_Click(object sender, RoutedEventArgs e) => Senden("BEEPER OFF");
+        private void BtnTest1_Click(object sender, RoutedEventArgs e) => Senden("TEST1");
+        private void CBxDoDmLog_Checked(object sender, RoutedEventArgs e) => DmLog = true;
+        private void CBxDoDmLog_Unchecked(object sender, RoutedEventArgs e) => DmLog = false;
+        private void CbxDoLogBrightness_Checked(object sender, RoutedEventArgs e) => LogHelligkeit = true;
+        private void CbxDoLogBrightness_Unchecked(object sender, RoutedEventArgs e) => LogHelligkeit = false;
+        private void CbxDoLogMw_Checked(object sender, RoutedEventArgs e) => LogMw = true;
+        private void CbxDoLogMw_Unchecked(object sender, RoutedEventArgs e) => LogMw = false;
+        private void ButtonClear_Click(object sender, RoutedEventArgs e) => TextBoxDmLog.Clear();
+        private void ButtonClearLog_Click(object sender, RoutedEventArgs e) => TextBoxStarLog.Clear();
+
+        private void ButtonSaveText_Click(object sender, RoutedEventArgs e) =>
+            Speichern("Text|*.txt", datei => System.IO.File.WriteAllText(datei, TextBoxDmLog.Text));
+
+        /// <summary>Schreibt in eine Datei, die ein SaveFileDialog wählt; ein Fehler beim Schreiben wird gemeldet.</summary>
+        private void Speichern(string filter, Action<string> schreiben)
+        {
+            var dialog = new SaveFileDialog { Filter = filter };
+            if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
+            try { schreiben(dialog.FileName); }
+            catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException) { Meldung(LblMsgErrorPrinting); }
+        }
+
+        private void ButtonAddVal_Click(object sender, RoutedEventArgs e)
+        {
+            if (Zahl(TextBoxTestDM.Text) is double position) HW_Lib.Antasten(position);
+        }
+
+        private void BtnDemo_Click(object sender, RoutedEventArgs e)
+        {
+            Demo = !Demo;
+            LblDemo.Content = Demo ? "Demo" : "";
+        }
+
+        private void ButtonDemoAblauf_Click(object sender, RoutedEventArgs e) => BtnDemo_Click(sender, e);
+
+        // Messen
+        private void Starte(string funktion)
+        {
+            Messung.Starte(funktion);
+            LblInValUnten.Content = funktion;
+            Eingabe(Messung.BrauchtEingabe);
+        }
+
+        private void Eingabe(bool offen)
+        {
+            CanvasEingabe.Visibility = Sichtbar(offen);
+            if (!offen) return;
+            TextBoxEingabe.Clear();
+            TextBoxEingabe.Focus();
+        }
+
+        /// <summary>Ein Antastpunkt des Boards; bei offener Eingabe nicht genommen.</summary>
+        private void Antastung(double position)
+        {
+            if (!CanvasEingabe.IsVisible) Liste(() => Messung.Antasten(position));
+        }
+
+        /// <summary>Zeigt die Zeile, die eine Messung liefert; eine volle Liste wird gemeldet.</summary>
+        private void Liste(Func<Messwert> messen)
+        {
+            Messwert m;
+            try { m = messen(); }
+            catch (InvalidOperationException) { Meldung(LblMsgMwListeVoll); return; }
+            if (m == null) return;
+            Anzeigen(m);
+            DataGrid.ScrollIntoView(m);
+            if (LogMw) TextBoxDmLog.AppendText(m.Nr + " " + m.Funktion + " " + LblInValOben.Content + "\n");
+            Zähler();
+            Eingabe(Messung.BrauchtEingabe);
+        }
+
+        private void Anzeigen(Messwert m)
+        {
+            LblInValOben.Content = m.Wert.ToString(Messung.Format);
+            LblInValUnten.Content = m.Mitte?.ToString(Messung.Format) ?? m.Funktion;
+        }
+
+        /// <summary>Zeilen je Achse und der Programmschritt.</summary>
+        private void Zähler()
+        {
+            LblMwZCnt.Content = "Z: " + Messung.Messwerte.Count(m => m.Achse == "Z");
+            LblMwXCnt.Content = "X: " + Messung.Messwerte.Count(m => m.Achse == "X");
+            LblAblStep.Content = Messung.Programm.Count > 0 ? Messung.Schritt + 1 + "/" + Messung.Programm.Count : "";
+        }
+
+        private void ButtonAntastungOben_Click(object sender, RoutedEventArgs e) => Starte("Antastung oben");
+        private void ButtonAntastungUnten_Click(object sender, RoutedEventArgs e) => Starte("Antastung unten");
+        private void ButtonBohrungUnten_Click(object sender, RoutedEventArgs e) => Starte("Bohrung unten");
+        private void ButtonBohrungOben_Click(object sender, RoutedEventArgs e) => Starte("Bohrung oben");
+        private void ButtonWelleVonOben_Click(object sender, RoutedEventArgs e) => Starte("Welle von oben");
+        private void ButtonWelleVonUnten_Click(object sender, RoutedEventArgs e) => Starte("Welle von unten");
+        private void ButtonBohrung_Click(object sender, RoutedEventArgs e) => Starte("Bohrung");
+        private void ButtonWelle_Click(object sender, RoutedEventArgs e) => Starte("Welle");
+        private void ButtonNut_Click(object sender, RoutedEventArgs e) => Starte("Nut");
+        private void ButtonSteg_Click(object sender, RoutedEventArgs e) => Starte("Steg");
+        private void ButtonMinMaxFunkt_Click(object sender, RoutedEventArgs e) => Starte("Min/Max");
+        private void ButtonRechtwinkligkeit_Click(object sender, RoutedEventArgs e) => Starte("Rechtwinkligkeit");
+        private void ButtonTasterkalibrierung_Click(object sender, RoutedEventArgs e) => Starte("Tasterkalibrierung");
+        private void ButtonKonusWinkelmessung_Click(object sender, RoutedEventArgs e) => Starte("Konuswinkel");
+
+        private void ButtonDoppeltasterOben_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.DoppeltasterOben = !Messung.DoppeltasterOben;
+            Beschriftung();
+        }
+
+        private void ButtonDoppeltasterUnten_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.DoppeltasterUnten = !Messung.DoppeltasterUnten;
+            Beschriftung();
+        }
+
+        private void Button2D_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.Achse = Messung.Achse == "Z" ? "X" : "Z";
+            Beschriftung();
+        }
+
+        private void ButtonBohrungUntenOben_PreviewMouseDown(object sender, MouseButtonEventArgs e) => Gedrückt = DateTime.Now;
+
+        /// <summary>Nach einem Druck von mindestens 1 s wechseln die Schnelltasten zwischen doppelt und einfach.</summary>
+        private void ButtonBohrungUntenOben_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            LangGedrückt = DateTime.Now - Gedrückt >= TimeSpan.FromSeconds(1);
+            if (!LangGedrückt) return;
+            SchnelltastenEinfach = !SchnelltastenEinfach;
+            Beschriftung();
+        }
+
+        private void ButtonBohrungUntenOben_Click(object sender, RoutedEventArgs e)
+        {
+            if (!LangGedrückt) Starte(SchnelltastenEinfach ? "Bohrung unten" : "Bohrung");
+        }
+
+        private void ButtonWelleVonObenVonUnten_PreviewMouseDown(object sender, MouseButtonEventArgs e) => ButtonBohrungUntenOben_PreviewMouseDown(sender, e);
+        private void ButtonWelleVonObenVonUnten_PreviewMouseUp(object sender, MouseButtonEventArgs e) => ButtonBohrungUntenOben_PreviewMouseUp(sender, e);
+
+        private void ButtonWelleVonObenVonUnten_Click(object sender, RoutedEventArgs e)
+        {
+            if (!LangGedrückt) Starte(SchnelltastenEinfach ? "Welle von oben" : "Welle");
+        }
+
+        private void ButtonOk_Click(object sender, RoutedEventArgs e)
+        {
+            if (!CanvasEingabe.IsVisible) Liste(Messung.Beenden);
+            else if (Zahl(TextBoxEingabe.Text) is double zahl)
+            {
+                Messung.Eingabe = zahl;
+                Eingabe(false);
+            }
+        }
+
+        private void ButtonAbbruch_Click(object sender, RoutedEventArgs e)
+        {
+            if (CanvasEingabe.IsVisible || Messung.Punkte.Count > 0)
+            {
+                Eingabe(false);
+                Messung.Punkte.Clear();
+                return;
+            }
+            var auswahl = DataGrid.SelectedItems.Cast<Messwert>().ToList();
+            if (!Meldung(auswahl.Count == 0 ? LblMsgAlleMesswerteLöschen : auswahl.Count == 1 ? LblMsgMesswertLöschen : LblMsgMesswerteLöschen, true)) return;
+            if (auswahl.Count == 0) Messung.Messwerte.Clear();
+            foreach (Messwert m in auswahl) Messung.Messwerte.Remove(m);
+            Zähler();
+        }
+
+        private void TextBox_KeyUp(object sender, System.Windows.Input.KeyEventArgs e) =>
+            TextBoxEingabe.Background = Zahl(TextBoxEingabe.Text) == null ? System.Windows.Media.Brushes.Red : System.Windows.Media.Brushes.White;
+
+        private void TextBox_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter) ButtonOk_Click(sender, e);
+            else if (e.Key == Key.Escape) ButtonAbbruch_Click(sender, e);
+        }
+
+        private void TextBox_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) =>
+            e.Handled = CanvasEingabe.IsVisible && Zahl(TextBoxEingabe.Text) == null && e.NewFocus != ButtonAbbruch;
+
+        private void MainWin_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) =>
+            e.Handled = CanvasEingabe.IsVisible && e.OldFocus == TextBoxEingabe && e.NewFocus != ButtonOk && e.NewFocus != ButtonAbbruch;
+
+        // Messwertliste
+        private void DataGrid_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (ItemsControl.ContainerFromElement(DataGrid, (DependencyObject)e.OriginalSource) is DataGridRow zeile && zeile.IsSelected)
+            {
+                zeile.IsSelected = false;
+                e.Handled = true;
+            }
+        }
+
+        private void DataGrid_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (DataGrid.SelectedItem is Messwert m) Anzeigen(m);
+        }
+
+        private void DataGrid_ManipulationBoundaryFeedback(object sender, ManipulationBoundaryFeedbackEventArgs e) => e.Handled = true;
+
+        private void ButtonPfeilRechts_Click(object sender, RoutedEventArgs e) => Blättern(1);
+        private void ButtonPfeilLinks_Click(object sender, RoutedEventArgs e) => Blättern(-1);
+
+        private void Blättern(int richtung)
+        {
+            int zeile = DataGrid.SelectedIndex + richtung;
+            if (zeile < 0 || zeile >= DataGrid.Items.Count) return;
+            DataGrid.SelectedIndex = zeile;
+            DataGrid.ScrollIntoView(DataGrid.SelectedItem);
+        }
+
+        private void Canvas_MouseDown(object sender, MouseButtonEventArgs e) => DataGrid.UnselectAll();
+
+        /// <summary>Wählt die letzte Zeile; behandelt, damit die Leinwand darunter die Auswahl nicht wieder aufhebt.</summary>
+        private void OberhalbDatagrid_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+            if (Messung.Messwerte.LastOrDefault() is Messwert m)
+            {
+                DataGrid.SelectedItem = m;
+                Anzeigen(m);
+            }
+        }
+
+        private void ButtonDistanzberechnung_Click(object sender, RoutedEventArgs e) => Paar(Messung.Distanz);
+        private void ButtonSymmetrieberechnung_Click(object sender, RoutedEventArgs e) => Paar(Messung.Symmetrie);
+
+        /// <summary>Rechnet mit den zwei gewählten Zeilen, sonst mit den letzten zwei.</summary>
+        private void Paar(Func<Messwert, Messwert, Messwert> rechnen)
+        {
+            var zeilen = (DataGrid.SelectedItems.Count == 2 ? DataGrid.SelectedItems.Cast<Messwert>() : Messung.Messwerte.Skip(Messung.Messwerte.Count - 2)).ToList();
+            if (zeilen.Count == 2) Liste(() => rechnen(zeilen[0], zeilen[1]));
+        }
+
+        private void ButtonAutoDistanz_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.AutoDistanz = !Messung.AutoDistanz;
+            Beschriftung();
+        }
+
+        private void ButtonAutoKette_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.AutoKette = !Messung.AutoKette;
+            Beschriftung();
+        }
+
+        private void ButtonNullpunkte_Click(object sender, RoutedEventArgs e)
+        {
+            Messung.AktiverNullpunkt = (Messung.AktiverNullpunkt + 1) % Messung.Nullpunkte.Length;
+            Beschriftung();
+        }
+
+        private void ButtonNullpunktLetzterMesswert_Click(object sender, RoutedEventArgs e) => Messung.NullpunktLetzterMesswert();
+        private void ButtonBohrungMittePositionsanzeige_Click(object sender, RoutedEventArgs e) => Messung.NullpunktBohrungMitte();
+
+        private void LabelUnit_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            Messung.Zoll = !Messung.Zoll;
+            Beschriftung();
+            // Neu erzeugte Spalten lesen die umgerechneten Werte im Format der Einheit.
+            DataGrid.AutoGenerateColumns = false;
+            DataGrid.AutoGenerateColumns = true;
+        }
+
+        private bool Leer()
+        {
+            if (Messung.Messwerte.Count == 0) Meldung(LblMsgKeinSpeichern);
+            return Messung.Messwerte.Count == 0;
+        }
+
+        private void ButtonProg_Click(object sender, RoutedEventArgs e)
+        {
+            if (Messung.Programm.Count > 0) Messung.Programm.Clear();
+            else if (!Leer() && Meldung(LblMsgProgAusMesswerten, true))
+            {
+                if (Messung.ProgrammAusMesswerten()) Starte(Messung.Funktion);
+                else Meldung(LblMsgZuVieleProgSchritte);
+            }
+            Zähler();
+        }
+
+        private void ButtonSaveTxt_Click(object sender, RoutedEventArgs e)
+        {
+            if (!Leer()) Speichern("Text|*.txt", datei => System.IO.File.WriteAllText(datei, Messung.Text()));
+        }
+
+        private void ButtonSavePDF_Click(object sender, RoutedEventArgs e)
+        {
+            if (!Leer()) Speichern("PDF|*.pdf", datei => Messung.Pdf(datei, LblTxtMesswerte.Content.ToString()));
+        }
+
+        private void ButtonDatenübertragung_Click(object sender, RoutedEventArgs e)
+        {
+            if (!Leer() && Meldung(LblMsgAlleMesswerteSenden, true))
+                foreach (string zeile in Messung.Text().Split(new[] { Environment.NewLine }, StringSplitOptions.None)) Senden(zeile);
         }
     }
 }
