@@ -21,7 +21,7 @@ using System.Windows.Documents.DocumentStructures;
 using SMCloudServicesLib_NS;
 using ANT_NS;
 using System.Xml.Serialization;
-using Ude.NetStandard.Core;
+using Ude.Core;
 using ExcelDataReader;
 using System.Windows.Forms;
 using static Plugin.Bluetooth.BluetoothDevice;

@@ -1,5 +1,5 @@
 // Stand-in: empty namespaces for the libraries that the window imports and never calls, which no
-// registry serves (Ude.NetStandard is served, but under other namespaces).
+// registry serves.
 namespace _817_MessschieberLib { }
 namespace HW_Lib_Inst_NS { }
 namespace WPFMessageBoxAli { }
@@ -9,7 +9,6 @@ namespace ANT_NS { }
 namespace FT260LibCSharp { }
 namespace MdiLibCSharp { }
 namespace iTextSharp.tool.xml { }
-namespace Ude.NetStandard.Core { }
 namespace Plugin.Bluetooth
 {
     public class BluetoothDevice { }
